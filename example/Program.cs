@@ -1,0 +1,105 @@
+// The platform layer's public calls that the game never makes, under the same stand-ins (./play example).
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class ExampleProgram
+{
+	static void Main()
+	{
+		PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "example-PlayerPrefs.json");
+		PlayerPrefs.DeleteAll();
+		Scene.Build();
+		Engine.Frame();
+
+		Console.WriteLine("# AdManager's ads: FreeGame by default, then as stored; GameOver twice, then after 61 s; the banner");
+		AdManager.FreeGame();
+		PlayerPrefs.SetString("AD_ON_FREEGAME", "7");
+		AdManager.FreeGame();
+		AdManager.GameOver();
+		AdManager.GameOver();
+		Engine.Run(61);
+		AdManager.GameOver();
+		AdManager.Banner(true);
+		AdManager.Banner(false);
+
+		Console.WriteLine("# AdManager's alerts");
+		AdManager.AddCallBack(() => Console.WriteLine("callback: 100 coins granted"));
+		AdManager.BuyConsume("Shop", "Buy 100 coins?", new[] { "Buy", "Cancel" }, "");
+		AdManager.FreeGame();
+		EtceteraAndroidManager.AnswerAlert("Buy");
+		Console.WriteLine("callbacks dropped: " + (AdManager.BuyConsumeComplete == null));
+		AdManager.AddCallBack(() => Console.WriteLine("callback: coins granted for a consume id"));
+		AdManager.BuyConsume("Shop", "Buy the coin pack?", new[] { "Buy", "Cancel" }, "coins_100");
+		EtceteraAndroidManager.AnswerAlert("Buy");
+		Console.WriteLine("with a consume id nothing was granted");
+		AdManager.BuyConsume("Quit", "Quit the game?", new[] { "Yes", "No" }, "");
+		EtceteraAndroidManager.AnswerAlert("Yes");
+		Time.timeScale = 0;
+		AdManager.BuyConsume("Quit", "Quit the game?", new[] { "Yes", "No" }, "");
+		EtceteraAndroidManager.AnswerAlert("No");
+		Console.WriteLine("timeScale: " + Time.timeScale);
+
+		Console.WriteLine("# PLAdvertManager");
+		Image banner = new GameObject("AdBanner").AddComponent<Image>();
+		PLAdvertManager ads = PLAdvertManager.Instance;
+		ads.SetAdsObject(banner.gameObject);
+		ads.RetrieveAdvert();
+		Engine.Run(0.1f);
+		Sprite sprite = banner.sprite;
+		Console.WriteLine(sprite != null ? "ad image on the banner: " + sprite.texture.width + "x" + sprite.texture.height : "no ad image");
+		ads.LoadAdvertLink();
+		ads.ShowAdmobInterstitialAd();
+		AdmobAdAgent.FailToReceive("no fill");
+		string proxy = Environment.GetEnvironmentVariable("http_proxy");
+		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:9");
+		ads.RetrieveAdvert();
+		Engine.Run(0.1f);
+		Environment.SetEnvironmentVariable("http_proxy", proxy);
+		Console.WriteLine("ad server out of reach, banner unchanged: " + (banner.sprite == sprite));
+
+		Console.WriteLine("# GameReport.SubmitRecord");
+		GameReport.Instance.RecordStartGame(PLController.GameplayMode.Practice, "alice", "0", "1", "1");
+		GameReport.Instance.RecordEndGame();
+		TextWriter stdout = Console.Out;
+		StringWriter mail = new StringWriter();
+		Console.SetOut(mail);
+		GameReport.Instance.SubmitRecord();
+		Console.SetOut(stdout);
+		Console.Write(mail);
+		string body = mail.ToString().Trim();
+		string history = Encrypt.Decrypt(body.Substring(body.LastIndexOf("body ") + 5), "ENCRYPTION_KEY_PLACEHOLDER");
+		Console.WriteLine("decrypted: " + history);
+		Console.WriteLine("same as ENDGAME: " + (history == PlayerPrefs.GetString("ENDGAME")));
+
+		Console.WriteLine("# Email.CallEmail");
+		Email.CallEmail("My score", "I scored 120 points.", "friend@mail.example");
+
+		Console.WriteLine("# IOManager");
+		IOManager io = IOManager.Instance;
+		Button button = new GameObject("ExampleButton").AddComponent<Button>();
+		Toggle toggle = new GameObject("ExampleToggle").AddComponent<Toggle>();
+		InputField field = new GameObject("ExampleField").AddComponent<InputField>();
+		io.SetCustomCallBack(button, () => Console.WriteLine("button callback"));
+		io.SetCustomCallBack(toggle, on => Console.WriteLine("toggle callback: " + on));
+		io.SetCustomCallBack(field, text => Console.WriteLine("input field callback: " + text));
+		button.onClick.Invoke();
+		toggle.isOn = true;
+		field.onEndEdit.Invoke("hello");
+		io.RemoveCustomCallBack(button, null);
+		io.RemoveCustomCallBack(toggle, null);
+		io.RemoveCustomCallBack(field, null);
+		button.onClick.Invoke();
+		toggle.isOn = false;
+		field.onEndEdit.Invoke("again");
+		Console.WriteLine("after RemoveCustomCallBack no callback ran");
+		Transform pages = GameObject.Find("/PocketLeague").transform;
+		io.ChangeScene(2);
+		Console.WriteLine("ChangeScene(2): " + pages.GetChild(2).name + " shown " + pages.GetChild(2).gameObject.activeSelf);
+		io.ChangeScene("Login");
+		Console.WriteLine("ChangeScene(\"Login\"): Login shown " + pages.Find("Login").gameObject.activeSelf);
+		GameObject.Find("Login_Username_InputField").GetComponent<InputField>().text = "alice";
+		Console.WriteLine("GetInputFieldDataString: " + io.GetInputFieldDataString("Login_Username_InputField"));
+	}
+}

@@ -1,0 +1,69 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// Runs the program as ./play does: the stand-in server on loopback, play/'s scene, typed commands.
+static class Play
+{
+	static Microsoft.AspNetCore.Builder.WebApplication server;
+
+	// A new run: fresh PlayerPrefs (set first by `prefs`), the scene built and its first frame run.
+	public static string Start(Action prefs = null)
+	{
+		if (server == null)
+		{
+			server = ServerProgram.Start("http://127.0.0.1:0");
+			Environment.SetEnvironmentVariable("http_proxy", server.Urls.First());
+		}
+		PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
+		PlayerPrefs.SetInt("IsTutorial", 1);
+		if (prefs != null) prefs();
+		return Restart();
+	}
+
+	// The same PlayerPrefs, a new run of the program.
+	public static string Restart()
+	{
+		GloVar.currentScene = "Main";
+		GloVar.isPlaying = false;
+		GloVar.isTutorialOn = false;
+		return Run(() => { Scene.Build(); Engine.Frame(); });
+	}
+
+	// Types the commands and returns what the program printed meanwhile.
+	public static string Do(params string[] commands)
+	{
+		return Run(() => { foreach (var command in commands) Commands.Execute(command); });
+	}
+
+	public static string Run(Action action)
+	{
+		var output = new StringWriter();
+		var console = Console.Out;
+		Console.SetOut(output);
+		try
+		{
+			action();
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return output.ToString();
+	}
+
+	public static T Get<T>(string path) where T : Component
+	{
+		return GameObject.Find(path).GetComponent<T>();
+	}
+
+	public static bool Active(string path)
+	{
+		var found = GameObject.Find(path);
+		return found != null && found.activeInHierarchy;
+	}
+}
