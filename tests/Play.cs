@@ -10,6 +10,7 @@ using Xunit;
 static class Play
 {
 	static Microsoft.AspNetCore.Builder.WebApplication server;
+	public static string Proxy;
 
 	// A new run: fresh PlayerPrefs (set first by `prefs`), the scene built and its first frame run.
 	public static string Start(Action prefs = null)
@@ -17,8 +18,9 @@ static class Play
 		if (server == null)
 		{
 			server = ServerProgram.Start("http://127.0.0.1:0");
-			Environment.SetEnvironmentVariable("http_proxy", server.Urls.First());
+			Proxy = server.Urls.First();
 		}
+		Environment.SetEnvironmentVariable("http_proxy", Proxy);
 		PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
 		PlayerPrefs.SetInt("IsTutorial", 1);
 		if (prefs != null) prefs();
@@ -65,5 +67,16 @@ static class Play
 	{
 		var found = GameObject.Find(path);
 		return found != null && found.activeInHierarchy;
+	}
+
+	// Puts the first pooled element of that kind at (x, y), as generateLevel would.
+	public static GameElement Place(string kind, float x, float y)
+	{
+		var pool = GameObject.Find("/Game/GamePlay").transform;
+		var element = Enumerable.Range(0, pool.childCount).Select(i => pool.GetChild(i))
+			.Where(t => t.name == kind && !t.gameObject.activeSelf).Select(t => t.GetComponent<GameElement>()).First();
+		element._position = new Vector2(x, y);
+		element._active = true;
+		return element;
 	}
 }

@@ -16,17 +16,6 @@ public class RaceTests
 		return (float)Field("currentSpeed").GetValue(Play.Get<GameManager>("/Main Camera"));
 	}
 
-	// Puts the first pooled element of that kind at (x, y), as generateLevel would.
-	static GameElement Place(string kind, float x, float y)
-	{
-		var pool = GameObject.Find("/Game/GamePlay").transform;
-		var element = Enumerable.Range(0, pool.childCount).Select(i => pool.GetChild(i))
-			.Where(t => t.name == kind && !t.gameObject.activeSelf).Select(t => t.GetComponent<GameElement>()).First();
-		element._position = new Vector2(x, y);
-		element._active = true;
-		return element;
-	}
-
 	static void Race()
 	{
 		Play.Start();
@@ -143,36 +132,36 @@ public class RaceTests
 	{
 		Race();
 		var car = Play.Get<BoxCollider>("/Game/GamePlay/Player/Car");
-		Place("Booster", -320, -102);
+		Play.Place("Booster", -320, -102);
 		float speed = Speed();
 		Play.Do("wait 0.02");
 		Assert.InRange(Speed(), speed + 14, speed + 16);
 
 		GloVar.currentFuel = 25;
-		var fuel = Place("Fuel", -320, -102);
+		var fuel = Play.Place("Fuel", -320, -102);
 		Play.Do("wait 0.02");
 		Assert.InRange(GloVar.currentFuel, 29.9f, 30f);
 		Assert.False(fuel._active);
 
 		var score = GloVar.currentScore;
-		Place("Coin", -320, -102);
+		Play.Place("Coin", -320, -102);
 		Play.Do("wait 0.02");
 		Assert.InRange(GloVar.currentScore - score, 45, 48);
 
-		var reducer = Place("Reducer", -320, -102);
+		var reducer = Play.Place("Reducer", -320, -102);
 		Play.Do("wait 0.02");
 		Assert.True(Speed() < 4);
 		Assert.True(reducer._active);
 		reducer._active = false;
 
-		var bounce = Place("Bounce", -320, -102);
+		var bounce = Play.Place("Bounce", -320, -102);
 		Assert.Contains("[sound] bounce", Play.Do("wait 0.02"));
 		bounce._active = false;
 		Assert.False(car.enabled);
 		Play.Do("wait 0.6");
 		Assert.True(car.enabled);
 
-		Place("Boom", -320, -102);
+		Play.Place("Boom", -320, -102);
 		Assert.Contains("[sound] crash", Play.Do("wait 0.02"));
 		Assert.False(GloVar.isPlaying);
 		Play.Do("wait 1.4");
@@ -183,7 +172,7 @@ public class RaceTests
 	public void TheLaneAlertShowsWhileABoomIsInItsDetector()
 	{
 		Race();
-		var boom = Place("Boom", 900, 20);
+		var boom = Play.Place("Boom", 900, 20);
 		Assert.Contains("[sound] alert", Play.Do("wait 0.06"));
 		Assert.True(Play.Active("/Game/GamePlay/AlertDetectorContainer1/AlertSign"));
 		Assert.False(Play.Active("/Game/GamePlay/AlertDetectorContainer2/AlertSign"));
@@ -199,7 +188,7 @@ public class RaceTests
 		GloVar.currentFuel = 0.05f;
 		Assert.Contains("[sound] end", Play.Do("wait 0.1"));
 		Assert.True(GloVar.isPlaying);
-		var reducer = Place("Reducer", -320, -102);
+		var reducer = Play.Place("Reducer", -320, -102);
 		float speed = Speed();
 		Play.Do("wait 0.02");
 		Assert.InRange(Speed(), speed - 0.6f, speed - 0.4f);
@@ -214,7 +203,7 @@ public class RaceTests
 	{
 		Play.Start(() => PlayerPrefs.SetInt("Player HighScore", 10));
 		Play.Do("click Leaderboard_Guest_Button", "wait 1");
-		Place("Boom", -320, -102);
+		Play.Place("Boom", -320, -102);
 		Play.Do("wait 1.5");
 		int score = (int)GloVar.currentScore;
 		Assert.Equal(score.ToString(), Play.Get<exSpriteFont>("/Game/UIMenuResult/FontScore").text);
@@ -223,7 +212,7 @@ public class RaceTests
 		Assert.Equal(score, GloVar.highScore);
 
 		Play.Do("click Leaderboard_Guest_Button");
-		Place("Boom", -320, -102);
+		Play.Place("Boom", -320, -102);
 		Play.Do("wait 1.5");
 		Assert.Equal(score.ToString(), Play.Get<exSpriteFont>("/Game/UIMenuResult/FontHighscore").text);
 		Assert.Equal(score, PlayerPrefs.GetInt("Player HighScore"));
