@@ -60,6 +60,7 @@ public static class ExampleProgram
 		Console.WriteLine("ad server out of reach, banner unchanged: " + (banner.sprite == sprite));
 
 		Console.WriteLine("# GameReport.SubmitRecord");
+		PlayerPrefs.SetString("LOGINDATE", "2024-05-01 09:30:00");
 		GameReport.Instance.RecordStartGame(PLController.GameplayMode.Practice, "alice", "0", "1", "1");
 		GameReport.Instance.RecordEndGame();
 		TextWriter stdout = Console.Out;
