@@ -120,6 +120,10 @@ public class PlatformTests
 		Assert.False(Play.Active("PocketLeagueDialog"));
 		Assert.True(GloVar.isPlaying);
 		Assert.Equal(PLController.Page.QuickMatchGame, PLController.Instance.currentPage);
+		// Outside Normal mode the pause menu offers only Resume.
+		Play.Do("click BtnPause");
+		Assert.False(Play.Active("/Game/UIMenuPause/BtnRestart") || Play.Active("/Game/UIMenuPause/BtnMenu"));
+		Play.Do("click BtnResume");
 		Play.Do("wait 0.5");
 		Crash();
 		Play.Do("wait 0.1", "click PocketLeagueGameOverButton", "wait 0.1");

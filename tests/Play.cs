@@ -33,6 +33,7 @@ static class Play
 		GloVar.currentScene = "Main";
 		GloVar.isPlaying = false;
 		GloVar.isTutorialOn = false;
+		UnityEngine.Random.InitState(1);
 		return Run(() => { Scene.Build(); Engine.Frame(); });
 	}
 

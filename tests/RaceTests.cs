@@ -103,6 +103,16 @@ public class RaceTests
 	}
 
 	[Fact]
+	public void TheBackgroundLayersWrapAtTheirWidths()
+	{
+		Race();
+		var road = GameObject.Find("/Game/Background/Road").transform;
+		road.localPosition = new Vector3(-1000, road.localPosition.y, 0);
+		Play.Get<MoveBackground>("/Game/Background").adjustBg(30);
+		Assert.Equal(-6, road.localPosition.x, 3);
+	}
+
+	[Fact]
 	public void TheKeysChangeLanesWithinTheRoadButNotMidBounce()
 	{
 		Race();
@@ -193,6 +203,12 @@ public class RaceTests
 		Play.Do("wait 0.02");
 		Assert.InRange(Speed(), speed - 0.6f, speed - 0.4f);
 		reducer._active = false;
+		// Fuel picked up while braking ends the braking.
+		Play.Place("Fuel", -320, -102);
+		speed = Speed();
+		Play.Do("wait 0.1");
+		Assert.True(Speed() > speed);
+		GloVar.currentFuel = 0.05f;
 		Play.Do("wait 3");
 		Assert.Equal(0, Speed());
 		Assert.True(Play.Active("/Game/UIMenuResult"));
