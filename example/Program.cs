@@ -13,13 +13,11 @@ public static class ExampleProgram
 		Scene.Build();
 		Engine.Frame();
 
-		Console.WriteLine("# AdManager's ads: FreeGame by default, then as stored; GameOver twice, then after 61 s; the banner");
+		Console.WriteLine("# AdManager's ads: FreeGame by default, then as stored; GameOver twice; the banner");
 		AdManager.FreeGame();
 		PlayerPrefs.SetString("AD_ON_FREEGAME", "7");
 		AdManager.FreeGame();
 		AdManager.GameOver();
-		AdManager.GameOver();
-		Engine.Run(61);
 		AdManager.GameOver();
 		AdManager.Banner(true);
 		AdManager.Banner(false);
@@ -30,10 +28,11 @@ public static class ExampleProgram
 		AdManager.FreeGame();
 		EtceteraAndroidManager.AnswerAlert("Buy");
 		Console.WriteLine("callbacks dropped: " + (AdManager.BuyConsumeComplete == null));
-		AdManager.AddCallBack(() => Console.WriteLine("callback: coins granted for a consume id"));
+		int granted = 0;
+		AdManager.AddCallBack(() => granted++);
 		AdManager.BuyConsume("Shop", "Buy the coin pack?", new[] { "Buy", "Cancel" }, "coins_100");
 		EtceteraAndroidManager.AnswerAlert("Buy");
-		Console.WriteLine("with a consume id nothing was granted");
+		Console.WriteLine("callbacks run with a consume id: " + granted);
 		AdManager.BuyConsume("Quit", "Quit the game?", new[] { "Yes", "No" }, "");
 		EtceteraAndroidManager.AnswerAlert("Yes");
 		Time.timeScale = 0;
@@ -79,28 +78,21 @@ public static class ExampleProgram
 
 		Console.WriteLine("# IOManager");
 		IOManager io = IOManager.Instance;
-		Button button = new GameObject("ExampleButton").AddComponent<Button>();
 		Toggle toggle = new GameObject("ExampleToggle").AddComponent<Toggle>();
 		InputField field = new GameObject("ExampleField").AddComponent<InputField>();
-		io.SetCustomCallBack(button, () => Console.WriteLine("button callback"));
-		io.SetCustomCallBack(toggle, on => Console.WriteLine("toggle callback: " + on));
-		io.SetCustomCallBack(field, text => Console.WriteLine("input field callback: " + text));
-		button.onClick.Invoke();
+		int callbacks = 0;
+		io.SetCustomCallBack(toggle, on => { callbacks++; Console.WriteLine("toggle callback: " + on); });
+		io.SetCustomCallBack(field, text => { callbacks++; Console.WriteLine("input field callback: " + text); });
 		toggle.isOn = true;
 		field.onEndEdit.Invoke("hello");
-		io.RemoveCustomCallBack(button, null);
+		int before = callbacks;
 		io.RemoveCustomCallBack(toggle, null);
 		io.RemoveCustomCallBack(field, null);
-		button.onClick.Invoke();
 		toggle.isOn = false;
 		field.onEndEdit.Invoke("again");
-		Console.WriteLine("after RemoveCustomCallBack no callback ran");
+		Console.WriteLine("callbacks run before RemoveCustomCallBack: " + before + ", after: " + (callbacks - before));
 		Transform pages = GameObject.Find("/PocketLeague").transform;
 		io.ChangeScene(2);
 		Console.WriteLine("ChangeScene(2): " + pages.GetChild(2).name + " shown " + pages.GetChild(2).gameObject.activeSelf);
-		io.ChangeScene("Login");
-		Console.WriteLine("ChangeScene(\"Login\"): Login shown " + pages.Find("Login").gameObject.activeSelf);
-		GameObject.Find("Login_Username_InputField").GetComponent<InputField>().text = "alice";
-		Console.WriteLine("GetInputFieldDataString: " + io.GetInputFieldDataString("Login_Username_InputField"));
 	}
 }

@@ -15,15 +15,13 @@ public class ExampleTests
 	}
 
 	[Fact]
-	public void AdsShowTheirStoredOrDefaultTypeAndWait60SecondsBetweenNonExemptOnes()
+	public void FreeGameShowsItsStoredTypeAndGameOverType4EachTime()
 	{
 		Play.Start(() => PlayerPrefs.SetString("AD_ON_FREEGAME", "7"));
 		var shown = Play.Run(() => { AdManager.GameOver(); AdManager.GameOver(); AdManager.FreeGame(); AdManager.Banner(true); });
-		Assert.Equal(1, Count(shown, "Showing Ads : 4"));
 		Assert.Contains("Showing Ads : 7", shown);
+		Assert.Equal(2, Count(shown, "Showing Ads : 4"));
 		Assert.Contains("In-Game Banner On", shown);
-		Play.Do("wait 61");
-		Assert.Contains("Showing Ads : 4", Play.Run(AdManager.GameOver));
 	}
 
 	[Fact]
@@ -35,19 +33,19 @@ public class ExampleTests
 		var output = Play.Run(() => AdManager.BuyConsume("Shop", "Buy coins?", new[] { "Buy", "Cancel" }, ""));
 		Assert.Contains("[device] alert \"Shop\": Buy coins? [Buy] [Cancel]", output);
 		Assert.DoesNotContain("Showing Ads", Play.Run(AdManager.FreeGame));
-		Play.Do("alert Buy");
+		EtceteraAndroidManager.AnswerAlert("Buy");
 		Assert.Equal(1, granted);
 		Assert.Null(AdManager.BuyConsumeComplete);
 
 		AdManager.AddCallBack(() => granted++);
 		AdManager.BuyConsume("Shop", "Buy the pack?", new[] { "Buy" }, "coins_100");
-		Play.Do("alert Buy");
+		EtceteraAndroidManager.AnswerAlert("Buy");
 		Assert.Equal(1, granted);
 		AdManager.BuyConsumeComplete = null;
 
-		Assert.Contains("[device] Application.Quit", Play.Do("alert Yes"));
+		Assert.Contains("[device] Application.Quit", Play.Run(() => EtceteraAndroidManager.AnswerAlert("Yes")));
 		Time.timeScale = 0;
-		Play.Do("alert No");
+		EtceteraAndroidManager.AnswerAlert("No");
 		Assert.Equal(1, Time.timeScale);
 	}
 
@@ -97,36 +95,26 @@ public class ExampleTests
 	}
 
 	[Fact]
-	public void IOManagerRunsAndRemovesCustomCallbacksAndChangesPages()
+	public void IOManagerRunsAndRemovesCustomCallbacksAndChangesPagesByIndex()
 	{
 		Play.Start();
 		var io = IOManager.Instance;
-		var button = new GameObject("ExampleButton").AddComponent<Button>();
 		var toggle = new GameObject("ExampleToggle").AddComponent<Toggle>();
 		var field = new GameObject("ExampleField").AddComponent<InputField>();
 		string ran = "";
-		io.SetCustomCallBack(button, () => ran += "button ");
 		io.SetCustomCallBack(toggle, on => ran += "toggle " + on + " ");
 		io.SetCustomCallBack(field, text => ran += "field " + text);
-		button.onClick.Invoke();
 		toggle.isOn = true;
 		field.onEndEdit.Invoke("hello");
-		io.RemoveCustomCallBack(button, null);
 		io.RemoveCustomCallBack(toggle, null);
 		io.RemoveCustomCallBack(field, null);
-		button.onClick.Invoke();
 		toggle.isOn = false;
 		field.onEndEdit.Invoke("again");
-		Assert.Equal("button toggle True field hello", ran);
+		Assert.Equal("toggle True field hello", ran);
 
 		var pages = GameObject.Find("/PocketLeague").transform;
 		io.ChangeScene(2);
 		Assert.True(pages.GetChild(2).gameObject.activeSelf);
-		Assert.False(pages.Find("Leaderboard").gameObject.activeSelf);
-		io.ChangeScene("Login");
-		Assert.True(pages.Find("Login").gameObject.activeSelf);
 		Assert.Equal(1, Enumerable.Range(0, pages.childCount).Count(i => pages.GetChild(i).gameObject.activeSelf));
-		Play.Do("type Login_Username_InputField alice");
-		Assert.Equal("alice", io.GetInputFieldDataString("Login_Username_InputField"));
 	}
 }

@@ -188,7 +188,7 @@ public class AdManager : MonoBehaviour {
 	// 게임을 완전히 오버 했을 때 / When redScreen Appear
 	public static void GameOver() {
 		print("Game Over Ads");
-		Instance.showAdWithStat("AD_ON_GAMEOVER", "4");
+		Instance.showAd("4");
 	}
 
 	public static void CheckBanner() {
