@@ -47,9 +47,6 @@ public static class Commands
 					field.onEndEdit.Invoke(text);
 				}
 				break;
-			case "alert":
-				EtceteraAndroidManager.AnswerAlert(arg);
-				break;
 			case "show":
 				if (arg == "") foreach (GameObject root in Engine.Roots) Show(root, "");
 				else if (GameObject.Find(arg)) Show(GameObject.Find(arg), "");
@@ -58,7 +55,7 @@ public static class Commands
 			case "quit":
 				return false;
 			default:
-				Console.WriteLine("commands: wait SECONDS | key up|down | press Y | move Y | release | click NAME | toggle NAME | type NAME TEXT | alert LABEL | show [PATH] | quit");
+				Console.WriteLine("commands: wait SECONDS | key up|down | press Y | move Y | release | click NAME | toggle NAME | type NAME TEXT | show [PATH] | quit");
 				return true;
 		}
 		Engine.Frame();
@@ -73,7 +70,7 @@ public static class Commands
 	private static T Find<T>(string name) where T : Component
 	{
 		GameObject found = GameObject.Find(name);
-		T component = found ? found.GetComponent<T>() : null;
+		T component = found && found.activeInHierarchy ? found.GetComponent<T>() : null;
 		if (!component) Console.WriteLine("no " + typeof(T).Name + " " + name);
 		return component;
 	}

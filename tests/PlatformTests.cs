@@ -36,6 +36,7 @@ public class PlatformTests
 		Assert.Equal(Mode.Normal, PLController.Instance.gameplayMode);
 		Assert.False(Play.Active("/PocketLeague"));
 		Assert.True(GloVar.isPlaying);
+		Assert.Contains("no Button /Game/UIMenuPause/BtnRestart", Play.Do("click /Game/UIMenuPause/BtnRestart"));
 		Crash();
 		Assert.True(Play.Active("/Game/UIMenuResult/BtnPlay"));
 		Assert.True(Play.Active("/Game/UIMenuResult/BtnMenu"));
@@ -44,6 +45,15 @@ public class PlatformTests
 		Assert.True(Play.Active("/Main"));
 		Play.Do("click PocketLeagueButton");
 		Assert.True(Play.Active("/PocketLeague/Leaderboard"));
+
+		// After a platform match has hidden them, the next guest race shows its own buttons again.
+		SignIn("alice", "alice123");
+		Play.Do("toggle PlayMenu_Tournament_Toggle", "wait 0.1", "click PlayMenu_Tournament_Play_Button", "wait 0.1");
+		Crash();
+		Play.Do("wait 0.1", "click PocketLeagueGameOverButton", "wait 0.2", "click PlayMenu_Tournament_Back_Button", "click ProfilePage_Back_Button", "click Leaderboard_Guest_Button");
+		Crash();
+		Assert.True(Play.Active("/Game/UIMenuResult/BtnPlay"));
+		Assert.True(Play.Active("/Game/UIMenuResult/BtnMenu"));
 	}
 
 	[Fact]
@@ -211,6 +221,11 @@ public class PlatformTests
 			PlayerPrefs.SetString("GAMEDATA", unsent);
 			PlayerPrefs.SetString("LOGINDATE", DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss"));
 		});
+		Play.Do("wait 0.1");
+		Assert.Equal(unsent, PlayerPrefs.GetString("GAMEDATA"));
+
+		PlayerPrefs.SetString("LOGINDATE", DateTime.Now.AddYears(-1).ToString("yyyy-MM-dd HH:mm:ss"));
+		Play.Restart();
 		Play.Do("wait 0.1");
 		Assert.Equal(unsent, PlayerPrefs.GetString("GAMEDATA"));
 

@@ -600,7 +600,7 @@ public partial class PLController : MonoBehaviour
     {
         if (PlayerPrefs.HasKey("GAMEDATA") && PlayerPrefs.HasKey("LOGINDATE"))
         {
-            int dayDiff = DateTime.Now.DayOfYear - DateTime.Parse(PlayerPrefs.GetString("LOGINDATE")).DayOfYear;
+            int dayDiff = (DateTime.Now.Date - DateTime.Parse(PlayerPrefs.GetString("LOGINDATE")).Date).Days;
 
             if (dayDiff < 1) //If on the same day as the login, then resubmit, else no need to bother
             {

@@ -186,6 +186,11 @@ public class MainUI : MonoBehaviour
 		menuPause.SetActive(false);
 		menuResult.SetActive(false);
 		menuTutorial.SetActive(false);
+		// PauseGame and GameOver hide these outside Normal mode, so a new game shows them again.
+		btnRestart.gameObject.SetActive(true);
+		btnMenu.gameObject.SetActive(true);
+		btnRestart2.gameObject.SetActive(true);
+		btnMenu2.gameObject.SetActive(true);
 		// Pause and tutorial set timeScale to 0, so a restart from either must set it back to 1
 		// here.
 		Time.timeScale = 1;

@@ -53,9 +53,9 @@ public static class ServerProgram
 				break;
 			case "groupchallengelist": reply["rooms"] = data["rooms"].DeepClone(); break;
 			case "searchquickmatch":
-				// The bet is taken from the player's stock, so the next stock count shows it.
-				JsonNode stock = player["stock"][0];
-				if (!int.TryParse(form["bet"], out int bet) || bet <= 0 || bet > (int) stock["amount"]) return Refuse("Not enough stock");
+				// The bet is taken from the stock of the sign-in's type, so the next stock count shows it.
+				JsonNode stock = player["stock"].AsArray().FirstOrDefault(s => (string) s["type"] == (form["isMember"] == "1" ? "Vip" : "User"));
+				if (stock == null || !int.TryParse(form["bet"], out int bet) || bet <= 0 || bet > (int) stock["amount"]) return Refuse("Not enough stock");
 				stock["amount"] = (int) stock["amount"] - bet;
 				reply["gameID"] = (5001 + quickMatches.Count).ToString();
 				quickMatches.Add((string) reply["gameID"]);
