@@ -48,9 +48,11 @@ public class PlatformTests
 
 		// After a platform match has hidden them, the next guest race shows its own buttons again.
 		SignIn("alice", "alice123");
-		Play.Do("toggle PlayMenu_Tournament_Toggle", "wait 0.1", "click PlayMenu_Tournament_Play_Button", "wait 0.1");
+		Play.Do("toggle PlayMenu_Tournament_Toggle", "wait 0.1", "click PlayMenu_Tournament_Play_Button", "wait 0.1", "click BtnPause", "click BtnResume");
 		Crash();
-		Play.Do("wait 0.1", "click PocketLeagueGameOverButton", "wait 0.2", "click PlayMenu_Tournament_Back_Button", "click ProfilePage_Back_Button", "click Leaderboard_Guest_Button");
+		Play.Do("wait 0.1", "click PocketLeagueGameOverButton", "wait 0.2", "click PlayMenu_Tournament_Back_Button", "click ProfilePage_Back_Button", "click Leaderboard_Guest_Button", "click BtnPause");
+		Assert.True(Play.Active("/Game/UIMenuPause/BtnRestart") && Play.Active("/Game/UIMenuPause/BtnMenu"));
+		Play.Do("click BtnResume");
 		Crash();
 		Assert.True(Play.Active("/Game/UIMenuResult/BtnPlay"));
 		Assert.True(Play.Active("/Game/UIMenuResult/BtnMenu"));
