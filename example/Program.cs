@@ -73,8 +73,11 @@ public static class ExampleProgram
 		Console.WriteLine("decrypted: " + history);
 		Console.WriteLine("same as ENDGAME: " + (history == PlayerPrefs.GetString("ENDGAME")));
 
-		Console.WriteLine("# Email.CallEmail");
+		Console.WriteLine("# Email.CallEmail: skipped on LinuxPlayer, the native mail composer on IPhonePlayer");
 		Email.CallEmail("My score", "I scored 120 points.", "friend@mail.example");
+		Application.platform = RuntimePlatform.IPhonePlayer;
+		Email.CallEmail("My score", "I scored 120 points.", "friend@mail.example");
+		Application.platform = RuntimePlatform.LinuxPlayer;
 
 		Console.WriteLine("# IOManager");
 		IOManager io = IOManager.Instance;

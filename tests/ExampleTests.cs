@@ -67,6 +67,7 @@ public class ExampleTests
 		output = Play.Run(() => { ads.RetrieveAdvert(); Engine.Run(0.1f); });
 		Assert.Contains("Retrieve Advert Error", output);
 		Assert.Same(sprite, banner.sprite);
+		Assert.Equal(1, Count(Play.Run(() => AdmobAdAgent.FailToReceive("no fill")), "[device] AdMob interstitial loaded"));
 	}
 
 	[Fact]
@@ -90,7 +91,7 @@ public class ExampleTests
 		var output = run.StandardOutput.ReadToEnd();
 		run.WaitForExit();
 		Assert.Equal(0, run.ExitCode);
-		Assert.Contains("[device] mail composer: to friend@mail.example, title My score, message I scored 120 points.", output);
+		Assert.Equal(1, Count(output, "[device] mail composer: to friend@mail.example, title My score, message I scored 120 points."));
 		Assert.Contains("ad image on the banner: 4x4", output);
 	}
 

@@ -199,8 +199,11 @@ public class PlatformTests
 		Crash();
 		Assert.True(Play.Active("Dialog_Retry_Button"));
 		Assert.False(Play.Active("Dialog_Back_Button"));
-		// Practice sends its play time, in whole seconds, as its score.
-		Assert.Equal("dave dave123 0 1 0 Practice 4 4", PlayerPrefs.GetString("GAMEDATA"));
+		// Practice sends its play time, in whole seconds, as its score; the password is kept encrypted.
+		var unsent = PlayerPrefs.GetString("GAMEDATA").Split(' ');
+		Assert.Equal("dave123", Encrypt.Decrypt(unsent[1], "ENCRYPTION_KEY_PLACEHOLDER"));
+		unsent[1] = "";
+		Assert.Equal("dave  0 1 0 Practice 4 4", string.Join(" ", unsent));
 		Proxy(true);
 		Play.Do("click Dialog_Retry_Button", "wait 0.1");
 		Assert.False(PlayerPrefs.HasKey("GAMEDATA"));
@@ -217,7 +220,7 @@ public class PlatformTests
 	[Fact]
 	public void AScoreLeftUnsentIsSentAgainOnlyOnTheDayOfTheLogin()
 	{
-		const string unsent = "alice alice123 0 1 0 Tournament 700 0";
+		string unsent = "alice " + Encrypt.EncryptText("alice123", "ENCRYPTION_KEY_PLACEHOLDER") + " 0 1 0 Tournament 700 0";
 		Play.Start(() =>
 		{
 			PlayerPrefs.SetString("GAMEDATA", unsent);
@@ -235,7 +238,13 @@ public class PlatformTests
 		Play.Restart();
 		Play.Do("wait 0.1");
 		Assert.False(PlayerPrefs.HasKey("GAMEDATA"));
+
+		// Saved before the password was kept encrypted.
+		PlayerPrefs.SetString("GAMEDATA", "alice alice123 0 1 0 Tournament 800 0");
+		Play.Restart();
+		Play.Do("wait 0.1");
+		Assert.False(PlayerPrefs.HasKey("GAMEDATA"));
 		SignIn("alice", "alice123");
-		Assert.Equal("700", PlayerData.Instance.BestScore);
+		Assert.Equal("800", PlayerData.Instance.BestScore);
 	}
 }

@@ -39,11 +39,13 @@ public class PLAdvertManager : MonoBehaviour
 
 #region Normal Ads
 	/// <summary>
-	/// Each call adds the handlers once more, and RetrieveAdvert calls this every time, so repeated
-	/// calls make each event fire its handler more than once.
+	/// RetrieveAdvert calls this every time, so the handlers are taken off before they are added, and
+	/// each event fires its handler once.
 	/// </summary>
 	public void Instantiate()
 	{
+		AdmobAdAgent.OnFailedToReceiveAdInterstitial -= OnFailedToReceiveAdInterstitial;
+		AdmobAdAgent.OnReceiveAdInterstitial -= OnReceiveAdInterstitial;
 		AdmobAdAgent.OnFailedToReceiveAdInterstitial += OnFailedToReceiveAdInterstitial;
 		AdmobAdAgent.OnReceiveAdInterstitial += OnReceiveAdInterstitial;
 	}
@@ -69,9 +71,9 @@ public class PLAdvertManager : MonoBehaviour
 		if(www.error==null)
 		{
 			Debug.Log("WWW Ok!: " + www.text);
-			// This cast requires the response to be a JSON object; other content makes the cast
-			// fail or returns null.
-			IDictionary output = (IDictionary) Json.Deserialize(www.text);
+			// A response that isn't a JSON object gives null and is left alone.
+			IDictionary output = Json.Deserialize(www.text) as IDictionary;
+			if(output == null) yield break;
 
 			if(output.Contains("imageURL"))
 			{
@@ -110,8 +112,9 @@ public class PLAdvertManager : MonoBehaviour
 		if(www.error == null)
 		{
 			Debug.Log ("Ad image successfully retrieved");
-            adImageTexture = new Texture2D(960, 150);   
-			adImageTexture = www.texture;
+            // One texture, made at the first image, takes each image in turn.
+            if(adImageTexture == null) adImageTexture = new Texture2D(960, 150);   
+			www.LoadImageIntoTexture(adImageTexture);
             SetAdSprite();
 		}
 		else 

@@ -540,7 +540,8 @@ public partial class PLController : MonoBehaviour
 
     private void SaveScore(string _score, GameplayMode _gameplayMode, string _gameID = "0", string _playTime = "0")
     {
-        string gameData = username + " " + password + " " + isMember + " " + world + " " + _gameID + " " + _gameplayMode + " " + _score + " " + _playTime;
+        // The password is kept encrypted, so the stored data doesn't show it.
+        string gameData = username + " " + Encrypt.EncryptText(password, "ENCRYPTION_KEY_PLACEHOLDER") + " " + isMember + " " + world + " " + _gameID + " " + _gameplayMode + " " + _score + " " + _playTime;
 
         PlayerPrefs.SetString("GAMEDATA", gameData);
         PlayerPrefs.Save();
@@ -607,7 +608,14 @@ public partial class PLController : MonoBehaviour
                 string[] gameDataSplit = PlayerPrefs.GetString("GAMEDATA").Split(' ');
 
                 username = gameDataSplit[0];
-                password = gameDataSplit[1];
+                try
+                {
+                    password = Encrypt.Decrypt(gameDataSplit[1], "ENCRYPTION_KEY_PLACEHOLDER");
+                }
+                catch (Exception) // saved before the password was kept encrypted
+                {
+                    password = gameDataSplit[1];
+                }
                 isMember = gameDataSplit[2];
                 world = gameDataSplit[3];
                 gameID = gameDataSplit[4];

@@ -6,9 +6,17 @@ namespace MiniJSON
 {
 	public static class Json
 	{
+		// Text that isn't JSON gives null.
 		public static object Deserialize(string json)
 		{
-			using (JsonDocument doc = JsonDocument.Parse(json)) return Convert(doc.RootElement);
+			try
+			{
+				using (JsonDocument doc = JsonDocument.Parse(json)) return Convert(doc.RootElement);
+			}
+			catch (JsonException)
+			{
+				return null;
+			}
 		}
 
 		static object Convert(JsonElement e)

@@ -117,7 +117,8 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+		// The device the program runs as: LinuxPlayer unless the host sets another.
+		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
 		public static void Quit() => Console.WriteLine("[device] Application.Quit");
 		public static void OpenURL(string url) => Console.WriteLine("[device] open URL " + url);
 	}
@@ -200,8 +201,8 @@ namespace UnityEngine
 
 	public class Texture2D : Object
 	{
-		public int width { get; }
-		public int height { get; }
+		public int width { get; internal set; }
+		public int height { get; internal set; }
 
 		public Texture2D(int width, int height)
 		{
