@@ -209,7 +209,8 @@ public class PLEngine
 	}
 
 	/// <summary>
-	/// Posts the form; a transport error or a reply whose status isn't OK is reported as a failure.
+	/// Posts the form; a transport error, a reply that isn't a JSON object or a reply whose status
+	/// isn't OK is reported as a failure.
 	/// On OK, read stores the reply and returns the picture fetches to wait for (or null), and the
 	/// reply's detail text, if any, goes to PLController as the message.
 	/// </summary>
@@ -224,7 +225,13 @@ public class PLEngine
 			yield break;
 		}
 
-		Dictionary<string, object> json = (Dictionary<string, object>) Json.Deserialize(www.text);
+		Dictionary<string, object> json = Json.Deserialize(www.text) as Dictionary<string, object>;
+
+		if (json == null)
+		{
+			PLController.Instance.ReceiveReply(reply, false, "Unreadable reply");
+			yield break;
+		}
 
 		if (Text(json, "status") != "OK")
 		{
