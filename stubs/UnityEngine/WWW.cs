@@ -42,7 +42,11 @@ namespace UnityEngine
 		public Texture2D texture => bytes.Length >= 24 && bytes[1] == 'P' && bytes[2] == 'N' && bytes[3] == 'G' ? new Texture2D(BigEndian(16), BigEndian(20)) : new Texture2D(8, 8);
 
 		// The image's size goes into the texture, as its pixels would.
-		public void LoadImageIntoTexture(Texture2D tex) => (tex.width, tex.height) = (texture.width, texture.height);
+		public void LoadImageIntoTexture(Texture2D tex)
+		{
+			Texture2D image = texture;
+			(tex.width, tex.height) = (image.width, image.height);
+		}
 
 		int BigEndian(int i) => bytes[i] << 24 | bytes[i + 1] << 16 | bytes[i + 2] << 8 | bytes[i + 3];
 
