@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using Mode = PLController.GameplayMode;
 
-// The platform layer (001_part) against the stand-in server: sign-in, the four modes, matches and their scores.
+// The platform layer against the stand-in server: sign-in, the four modes, matches and their scores.
 public class PlatformTests
 {
 	public static string Text(string name)

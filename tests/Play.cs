@@ -6,7 +6,7 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Runs the program as ./play does: the stand-in server on loopback, play/'s scene, typed commands.
+// Runs the program as ./play does: the stand-in server on loopback, start/'s scene, typed commands.
 static class Play
 {
 	static Microsoft.AspNetCore.Builder.WebApplication server;

@@ -3,7 +3,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// The race (002_part), played through play/'s scene as a guest.
+// The race, played through start/'s scene as a guest.
 public class RaceTests
 {
 	static FieldInfo Field(string name)
