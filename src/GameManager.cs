@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class GameManager : MonoBehaviour
@@ -50,7 +48,7 @@ public class GameManager : MonoBehaviour
 		explosionSprite = (exSprite)GameObject.Find("/Game/GamePlay/ExplosionEffect").GetComponent(typeof(exSprite));
 		explosionSpriteAnimation = (exSpriteAnimation)GameObject.Find("/Game/GamePlay/ExplosionEffect").GetComponent(typeof(exSpriteAnimation));
 		int i = 1;
-		for (; i <= 3; i++) alertDetect[i - 1] = (AlertDetect)GameObject.Find(RuntimeServices.op_Addition("/Game/GamePlay/AlertDetectorContainer", i)).GetComponent(typeof(AlertDetect));
+		for (; i <= 3; i++) alertDetect[i - 1] = (AlertDetect)GameObject.Find("/Game/GamePlay/AlertDetectorContainer" + i).GetComponent(typeof(AlertDetect));
 		carTrail = (LineRenderer)GameObject.Find("/Game/GamePlay/CarTrail").GetComponent(typeof(LineRenderer));
 		carTrail.SetVertexCount(7);
 		carTransform = GameObject.Find("/Game/GamePlay/Player/Car").transform;
@@ -102,15 +100,15 @@ public class GameManager : MonoBehaviour
 		lastCheckPoint -= currentSpeed;
 		while (lastCheckPoint < GloVar.boundaryLine) generateLevel();
 		int i = 0;
-		for (; i < Extensions.get_length(carPositions); i++)
+		for (; i < carPositions.Length; i++)
 		{
 			// Each trail point is the next one shifted left by twice the speed, so the trail
 			// stretches as the car goes faster.
-			if (i != Extensions.get_length(carPositions) - 1) carPositions[i] = carPositions[i + 1] - new Vector3(currentSpeed * 2, 0F, 0F);
+			if (i != carPositions.Length - 1) carPositions[i] = carPositions[i + 1] - new Vector3(currentSpeed * 2, 0F, 0F);
 			else carPositions[i] = carTransform.position - new Vector3(55, -5, -1);
 		}
 		i = 0;
-		for (; i < Extensions.get_length(carPositions); i++) carTrail.SetPosition(i, carPositions[i]);
+		for (; i < carPositions.Length; i++) carTrail.SetPosition(i, carPositions[i]);
 	}
 
 	public virtual void Start()
@@ -123,19 +121,19 @@ public class GameManager : MonoBehaviour
 		int i = 0;
 		// Pooled objects are only deactivated here, never destroyed, so the pools fill once in
 		// Awake.
-		for (; i < Extensions.get_length(reducers); i++) if (reducers[i]._active) reducers[i]._active = false;
+		for (; i < reducers.Length; i++) if (reducers[i]._active) reducers[i]._active = false;
 		i = 0;
-		for (; i < Extensions.get_length(booms); i++) if (booms[i]._active) booms[i]._active = false;
+		for (; i < booms.Length; i++) if (booms[i]._active) booms[i]._active = false;
 		i = 0;
-		for (; i < Extensions.get_length(bounces); i++) if (bounces[i]._active) bounces[i]._active = false;
+		for (; i < bounces.Length; i++) if (bounces[i]._active) bounces[i]._active = false;
 		i = 0;
-		for (; i < Extensions.get_length(boosters); i++) if (boosters[i]._active) boosters[i]._active = false;
+		for (; i < boosters.Length; i++) if (boosters[i]._active) boosters[i]._active = false;
 		i = 0;
-		for (; i < Extensions.get_length(fuels); i++) if (fuels[i]._active) fuels[i]._active = false;
+		for (; i < fuels.Length; i++) if (fuels[i]._active) fuels[i]._active = false;
 		i = 0;
-		for (; i < Extensions.get_length(coins); i++) if (coins[i]._active) coins[i]._active = false;
+		for (; i < coins.Length; i++) if (coins[i]._active) coins[i]._active = false;
 		i = 0;
-		for (; i < Extensions.get_length(alertDetect); i++) alertDetect[i].InitGame();
+		for (; i < alertDetect.Length; i++) alertDetect[i].InitGame();
 		currentSpeed = speedMin;
 		lastCheckPoint = GloVar.boundaryLine;
 		fuelGenerateCircle = UnityEngine.Random.Range(8, 13);
@@ -147,7 +145,7 @@ public class GameManager : MonoBehaviour
 		explosionSpriteAnimation.Stop();
 		explosionSprite.enabled = false;
 		carTrail.enabled = true;
-		for (i = 0; i < Extensions.get_length(carPositions); i++) carPositions[i] = new Vector3(-375, -102, 0F);
+		for (i = 0; i < carPositions.Length; i++) carPositions[i] = new Vector3(-375, -102, 0F);
 	}
 
 	public virtual void cacheReducer(int num, GameObject prefab)
@@ -334,16 +332,15 @@ public class GameManager : MonoBehaviour
 	/// </summary>
 	public virtual void generateObject(ExGameObject[] objectArray, int laneNum, float adjustX)
 	{
-		for (int i = 0; i < Extensions.get_length(objectArray); i++)
+		for (int i = 0; i < objectArray.Length; i++)
 		{
 			if (!objectArray[i]._active)
 			{
 				Vector2 tempV = objectArray[i]._position;
 				tempV.x = lastCheckPoint + adjustX;
 				objectArray[i]._position = tempV;
-				int tempN = GloVar.lanePositions[laneNum];
 				tempV = objectArray[i]._position;
-				tempV.y = tempN;
+				tempV.y = GloVar.lanePositions[laneNum];
 				objectArray[i]._position = tempV;
 				objectArray[i]._active = true;
 				break;
@@ -353,7 +350,7 @@ public class GameManager : MonoBehaviour
 
 	public virtual void updateObjectPosition(ExGameObject[] objectArray)
 	{
-		for (int i = 0; i < Extensions.get_length(objectArray); i++)
+		for (int i = 0; i < objectArray.Length; i++)
 		{
 			if (objectArray[i]._active)
 			{
