@@ -48,7 +48,7 @@ public class MainUI : MonoBehaviour
 
 		// Get Main Menu Component
 		menuMain = GameObject.Find("/Main");
-		btnPlay = (Button)GameObject.Find("/Main/BtnPlay").GetComponent<Button>();
+		btnPlay = GameObject.Find("/Main/BtnPlay").GetComponent<Button>();
 		
 		gameManager = (GameManager)GetComponent(typeof(GameManager));
 		playerController = (PlayerController)GameObject.Find("/Game/GamePlay/Player").GetComponent(typeof(PlayerController));
@@ -57,23 +57,23 @@ public class MainUI : MonoBehaviour
 		fontGameScore= GameObject.Find("/Game/UI/FontScore").GetComponent<exSpriteFont>();
 		displayFuel= GameObject.Find("/Game/UI/DisplayFuel/DisplayFuelBar").GetComponent<exSprite>();
 		displayFuelCap = GameObject.Find("/Game/UI/DisplayFuel/DisplayFuelBarCap").transform;
-		btnPause   = (Button)GameObject.Find("/Game/UI/BtnPause").GetComponent<Button>();
+		btnPause   = GameObject.Find("/Game/UI/BtnPause").GetComponent<Button>();
 		menuPause  = GameObject.Find("/Game/UIMenuPause");
 		menuResult = GameObject.Find("/Game/UIMenuResult");
 		menuTutorial  = GameObject.Find("/Game/UIMenuTutorial");
 
 		// Get Pause Menu Component
-		btnResume  = (Button)GameObject.Find("/Game/UIMenuPause/BtnResume").GetComponent<Button>();
-		btnRestart = (Button)GameObject.Find("/Game/UIMenuPause/BtnRestart").GetComponent<Button>();
-		btnMenu    = (Button)GameObject.Find("/Game/UIMenuPause/BtnMenu").GetComponent<Button>();
+		btnResume  = GameObject.Find("/Game/UIMenuPause/BtnResume").GetComponent<Button>();
+		btnRestart = GameObject.Find("/Game/UIMenuPause/BtnRestart").GetComponent<Button>();
+		btnMenu    = GameObject.Find("/Game/UIMenuPause/BtnMenu").GetComponent<Button>();
 		
 		// Get Game Over Menu Component
-		btnRestart2 = (Button)GameObject.Find("/Game/UIMenuResult/BtnPlay").GetComponent<Button>();
-		btnMenu2    = (Button)GameObject.Find("/Game/UIMenuResult/BtnMenu").GetComponent<Button>();
+		btnRestart2 = GameObject.Find("/Game/UIMenuResult/BtnPlay").GetComponent<Button>();
+		btnMenu2    = GameObject.Find("/Game/UIMenuResult/BtnMenu").GetComponent<Button>();
 		
 		// Get Tutorial Component
-		btnClose   = (Button)GameObject.Find("/Game/UIMenuTutorial/BtnClose").GetComponent<Button>();
-		btnTutorial   = (Button)GameObject.Find("/Game/UI/BtnTutorial").GetComponent<Button>();
+		btnClose   = GameObject.Find("/Game/UIMenuTutorial/BtnClose").GetComponent<Button>();
+		btnTutorial   = GameObject.Find("/Game/UI/BtnTutorial").GetComponent<Button>();
 		
 		fontScore = GameObject.Find("/Game/UIMenuResult/FontScore").GetComponent<exSpriteFont>();
 		fontHighScore = GameObject.Find("/Game/UIMenuResult/FontHighscore").GetComponent<exSpriteFont>();
