@@ -33,6 +33,8 @@ public partial class PLController : MonoBehaviour
     private string isMember = "0";
     private string world = "1";
     private string quickMatchBet = "10";
+    // The key that SaveScore encrypts the unsent score's password with, and RetrySubmitScoreAfterDisconnect decrypts it with: GameReport's.
+    private const string passwordKey = "ENCRYPTION_KEY_PLACEHOLDER";
     private string gameID = "0";
     private string score = string.Empty;
     private string playTime = string.Empty;

@@ -541,7 +541,7 @@ public partial class PLController : MonoBehaviour
     private void SaveScore(string _score, GameplayMode _gameplayMode, string _gameID = "0", string _playTime = "0")
     {
         // The password is kept encrypted, so the stored data doesn't show it.
-        string gameData = username + " " + Encrypt.EncryptText(password, "ENCRYPTION_KEY_PLACEHOLDER") + " " + isMember + " " + world + " " + _gameID + " " + _gameplayMode + " " + _score + " " + _playTime;
+        string gameData = username + " " + Encrypt.EncryptText(password, passwordKey) + " " + isMember + " " + world + " " + _gameID + " " + _gameplayMode + " " + _score + " " + _playTime;
 
         PlayerPrefs.SetString("GAMEDATA", gameData);
         PlayerPrefs.Save();
@@ -610,7 +610,7 @@ public partial class PLController : MonoBehaviour
                 username = gameDataSplit[0];
                 try
                 {
-                    password = Encrypt.Decrypt(gameDataSplit[1], "ENCRYPTION_KEY_PLACEHOLDER");
+                    password = Encrypt.Decrypt(gameDataSplit[1], passwordKey);
                 }
                 catch (Exception) // saved before the password was kept encrypted
                 {
